@@ -314,11 +314,11 @@ public class GuiManager : MonoBehaviour
             {
                 // A restart goes back two floors, but never below 1F.
                 if(GUI.Button(EndRestartButtonRect, "Restart at " + (Mathf.Max(main.floorNumber-2, 1)) + "F", EndButtonStyle)) {
-                    main.End.CURRSTATE = main.End.STATE_RESTART;
+                    main.End.CURRSTATE = Main.EndState.SUBSTATE_RESTARTGAME;
                 }
                 
                 if(GUI.Button(EndTitleButtonRect, "Return to Title", EndButtonStyle)) {
-                    main.End.CURRSTATE = main.End.STATE_TITLE;
+                    main.End.CURRSTATE = Main.EndState.SUBSTATE_GOTOTITLE;
                 }
             }
 
