@@ -668,7 +668,7 @@ public class QuestionGenerator {
         } else if (rand == 4) {
             return GenerateTrigIdenQuestion(floor);
         } else if (rand == 5) {
-            return GenerateMulDivQuestion(floor);
+            return GenerateRangeSum(floor);
         } else if (rand == 6) {
             return GenerateTwoWorkersQuestion(floor);
         } else if (rand == 7) {
