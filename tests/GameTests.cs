@@ -227,7 +227,7 @@ public class GameTests
         s.Run("click 400 460");
         string title = s.Run("wait 2");
         Assert.Same(s.main.Title, s.main.ActiveState);
-        Assert.Contains("label \"the / Wandering / Archive\"", title);
+        Assert.Contains("label \"press to start\"", title);
     }
 
     [Fact]

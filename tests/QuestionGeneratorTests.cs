@@ -83,6 +83,16 @@ public class QuestionGeneratorTests
     }
 
     [Fact]
+    public void TrigAnswersOfCscSecAndCotFollowFromSinAndCos()
+    {
+        string[] questions = List("trig1"), answers = List("trig2");
+        string Answer(string f) => answers[Array.IndexOf(questions, f + "(θ)")].Replace(" ", "");
+        Assert.Equal("1∕(" + Answer("sin") + ")", Answer("csc"));
+        Assert.Equal("1∕cos(θ)", Answer("sec"));
+        Assert.Equal(Answer("cos") + "∕sin(θ)", Answer("cot"));
+    }
+
+    [Fact]
     public void TriviaGivesEveryEntryOnceBeforeAnyAgainAndKeepsTheMarkedAnswer()
     {
         QuestionGenerator.GAMEMODE = QuestionGenerator.GAMEMODE_TRIVIA;
