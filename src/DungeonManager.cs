@@ -73,7 +73,6 @@ public class DungeonManager : MonoBehaviour
     {
         // The next floor starts where the previous floor's end was placed.
         GenerateFloor((int)EndPos.x, (int)EndPos.y);
-        InstantiateFloor();
     }
 
     /// <summary>

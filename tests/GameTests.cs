@@ -76,6 +76,7 @@ public class GameTests
 
         Assert.Contains(dm.Nodes, n => n.X == dm.EndPos.x && n.Y == dm.EndPos.y);
         Assert.False(dm.EndPos.x == startX && dm.EndPos.y == startY);
+        Assert.Equal(dm.DungeonFloorWidth * dm.DungeonFloorHeight + dm.Objects.Count, FloorObjects().Count);
         GameObject[] poles = GameObject.FindGameObjectsWithTag("Prop");
         Assert.NotEmpty(poles);
         foreach (GameObject pole in poles)
