@@ -293,7 +293,7 @@ public class Main : MonoBehaviour {
 			
 			else if(CURRSUBSTATE == SUBSTATE4) {
 				if(!main.showQuestionOptions) {
-					main.ChangeState(2);	
+					main.ChangeState(Main.GAME);	
 				}
 				
 				else if(main.questionOptionsOffset > Screen.height/2f) {
