@@ -126,7 +126,7 @@ public class Main : MonoBehaviour {
 		
 		// Touch steering origin: horizontal centre, a quarter of the screen height up in screen
 		// coordinates (origin bottom left). For example, 800x600 gives (400, 150).
-		touchCenter = new Vector2((float)(Screen.width/2), Screen.height*1/4f);
+		touchCenter = new Vector2(Screen.width/2, Screen.height*1/4f);
 		
 		// GUI rects measure y from the top, so y is flipped against touchCenter. The square is 1/8
 		// of the screen width wide, centred on touchCenter.

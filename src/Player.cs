@@ -85,7 +85,6 @@ public class Player : MonoBehaviour {
 				// priority over the mouse.
 				Vector2 movementVector = (Input.GetTouch(0).position) - main.touchCenter;	
 				
-				Vector3 touchCenter = new Vector3((float)main.touchCenter.x, (float)main.touchCenter.y,0);
 				Vector3 touchVector = new Vector3(movementVector.x, movementVector.y, 0);
 				
 				// Normalised so the speed does not depend on how far from the centre the touch is.
@@ -101,7 +100,7 @@ public class Player : MonoBehaviour {
 			}
 			
 			else if(Input.GetMouseButton(0)) {
-				Vector3 touchCenter = new Vector3((float)main.touchCenter.x, (float)main.touchCenter.y,0);
+				Vector3 touchCenter = new Vector3(main.touchCenter.x, main.touchCenter.y,0);
 				
 				Vector3 touchVector = Input.mousePosition - touchCenter;			
 				
