@@ -102,24 +102,24 @@ public class DungeonManager : MonoBehaviour
             // A wall can be queued more than once by different nodes, so removing it once may
             // leave copies that get picked again.
             Tile pick = Walls[Random.Range(0, Walls.Count)];
-            Tile[] adjypicks = new Tile[4];
-            adjypicks[0] = GetTile(pick.X - 1, pick.Y);
-            adjypicks[2] = GetTile(pick.X + 1, pick.Y);
-            adjypicks[1] = GetTile(pick.X, pick.Y + 1);
-            adjypicks[3] = GetTile(pick.X, pick.Y - 1);
+            Tile[] neighbours = new Tile[4];
+            neighbours[0] = GetTile(pick.X - 1, pick.Y);
+            neighbours[2] = GetTile(pick.X + 1, pick.Y);
+            neighbours[1] = GetTile(pick.X, pick.Y + 1);
+            neighbours[3] = GetTile(pick.X, pick.Y - 1);
 
             // Index i and (i+2)%4 are opposite neighbours, for example left (0) and right (2).
             for(int i = 0; i < 4; i++) {
                     
-                Tile popposite = adjypicks[(i+2)%4];
+                Tile opposite = neighbours[(i+2)%4];
 
                 // The wall is carved only if one side is already a node and the opposite side
                 // exists.
-                if(Nodes.Contains(adjypicks[i]) && popposite != null) {
+                if(Nodes.Contains(neighbours[i]) && opposite != null) {
                     // Carving only into an unvisited wall keeps the maze free of loops.
-                    if(adjypicks[(i+2)%4].Type == WALL) {
+                    if(neighbours[(i+2)%4].Type == WALL) {
                         pick.Type = FLOOR;
-                        adjypicks[(i+2)%4].Type = FLOOR;
+                        neighbours[(i+2)%4].Type = FLOOR;
                         // If no neighbour is a node, the wall is never removed and the loop relies
                         // on a later pick to clear it.
                         Walls.Remove(pick);
@@ -130,7 +130,7 @@ public class DungeonManager : MonoBehaviour
                         else
                             pick.ORIENTATION = Tile.VERTICAL;
 
-                        AddPath(adjypicks[(i+2)%4]);
+                        AddPath(neighbours[(i+2)%4]);
 
                         break;
                     } else {
@@ -217,16 +217,16 @@ public class DungeonManager : MonoBehaviour
             Destroy(go);
         }
         
-        GameObject[] fs = GameObject.FindGameObjectsWithTag("Finish");
+        GameObject[] finishObjects = GameObject.FindGameObjectsWithTag("Finish");
 
-        foreach(GameObject go in fs)
+        foreach(GameObject go in finishObjects)
         {
             Destroy(go);
         }
         
-        GameObject[] p = GameObject.FindGameObjectsWithTag("Prop");
+        GameObject[] propObjects = GameObject.FindGameObjectsWithTag("Prop");
 
-        foreach(GameObject go in p)
+        foreach(GameObject go in propObjects)
         {
             Destroy(go);
         }

@@ -6,7 +6,7 @@ public class Question : MonoBehaviour {
 
 	float sliceAmount;
 	
-	BoxCollider rb;
+	BoxCollider boxCollider;
 	
 	
 	// Use this for initialization
@@ -22,9 +22,9 @@ public class Question : MonoBehaviour {
 		// Once hidden, the collider is removed first so the player cannot trigger this object
 		// again. Then the object dissolves over 2 seconds (0.5 per second) before it is destroyed.
 		if(!questionVisible) {
-			rb=(BoxCollider)this.gameObject.GetComponent(typeof(BoxCollider));
-			if(rb != null) {
-				Destroy(rb);
+			boxCollider=(BoxCollider)this.gameObject.GetComponent(typeof(BoxCollider));
+			if(boxCollider != null) {
+				Destroy(boxCollider);
 			}
 			
 			if(sliceAmount < 1.0f) {
