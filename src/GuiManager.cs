@@ -67,15 +67,12 @@ public class GuiManager : MonoBehaviour
 
         #region Geometry
 
-        // The names round some fractions; the multipliers are the actual values, for example h1_16
-        // is 6 percent.
         float w1_10  = Screen.width * .1f;
-        float w1_12  = Screen.width * .12f;
-        float w1_38  = Screen.width * .38f;
-        float w1_25  = Screen.width * .25f;
+        float w3_25  = Screen.width * .12f;
+        float w19_50 = Screen.width * .38f;
         float w1_2   = Screen.width * .5f;
         float w4_5   = Screen.width * .8f;
-        float h1_16  = Screen.height* .06f;
+        float h3_50  = Screen.height* .06f;
         float h1_10  = Screen.height* .10f;
         float h1_5   = Screen.height* .20f;
         float h1_2   = Screen.height* .50f;
@@ -87,10 +84,10 @@ public class GuiManager : MonoBehaviour
         DialogRect = new Rect(0, (Screen.height*3)/4f, Screen.width, (Screen.height*1)/6f);
 
         EndRect = new Rect(w1_10, h1_10, w4_5, h1_2);
-        EndLeftText = new Rect(w1_12, h1_5, w1_38, h1_2);
-        EndRightText = new Rect(w1_2, h1_5, w1_38, h1_2);
-        EndRestartButtonRect = new Rect(w1_10, h13_20, w4_5, h1_16);
-        EndTitleButtonRect = new Rect(w1_10, h3_4, w4_5, h1_16);
+        EndLeftText = new Rect(w3_25, h1_5, w19_50, h1_2);
+        EndRightText = new Rect(w1_2, h1_5, w19_50, h1_2);
+        EndRestartButtonRect = new Rect(w1_10, h13_20, w4_5, h3_50);
+        EndTitleButtonRect = new Rect(w1_10, h3_4, w4_5, h3_50);
     }
 
     void Update()
